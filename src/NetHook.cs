@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using Mastercam.App;
-using Mastercam.Products;
 using Mastercam.App.Types;
 using Mastercam.Support;
 using Mastercam.IO;

@@ -1,7 +1,6 @@
 using System.IO;
 
 using Mastercam.App;
-using Mastercam.Products;
 using Mastercam.App.Types;
 using Mastercam.Support;
 using Mastercam.IO;

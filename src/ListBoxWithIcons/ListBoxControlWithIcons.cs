@@ -13,6 +13,17 @@ namespace MD_CD_PST_Rename.ListBoxWithIcons
 
         public delegate void SelectionChangedEventDelegate(ListBox.SelectedObjectCollection selectedItems, int selectedIndex);
 
+        /// <summary>
+        /// Index of each status image in the image list (see the keys in InitializeComponent).
+        /// </summary>
+        public enum ImageIndexes
+        {
+            CheckYes = 0,       // fstatok
+            CheckNo = 2,        // fstatnoexist
+            CheckYesActive = 4, // fstatactive
+            CheckNoActive = 5   // fstatactivemissing
+        }
+
         public ListBoxControlWithIcons()
         {
             this.InitializeComponent();
