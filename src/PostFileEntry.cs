@@ -153,16 +153,17 @@ namespace MD_CD_PST_Rename
 		/// Determine wheter the passed name is the same as the original post.
 		/// </summary>
 		/// <param name="name">The name of the file to validate.</param>
-		/// <returns>True if the passed name matches the original Post file name.</returns>
+		/// <returns>True if the passed name matches the original Post file name, folder aside.</returns>
 		public bool IsSameAsOriginalName(string name)
 		{
-			return (string.Compare(PostFileData.File, name, StringComparison.OrdinalIgnoreCase) == 0);
+			return (string.Compare(Path.GetFileName(PostFileData.File), name, StringComparison.OrdinalIgnoreCase) == 0);
 		}
 		
 		public bool IsSameAsUpdatedName(string name)
 		{
-			// With no updated path set, this is false for any non-empty name.
-			return (string.Compare(PostFileData.UpdatedFile, name, StringComparison.OrdinalIgnoreCase) == 0);
+			// Compares the file name only. With no updated path set, this is false for any
+			// non-empty name.
+			return (string.Compare(Path.GetFileName(PostFileData.UpdatedFile), name, StringComparison.OrdinalIgnoreCase) == 0);
 		}
 
 		/// <summary>

@@ -68,6 +68,14 @@ namespace MD_CD_PST_Rename.Tests
                     string text = form.Text + ": " + string.Join(" ", AllText(form));
                     Seen.Add(text);
                     DialogResult result = answer == null ? DialogResult.OK : answer(text);
+                    ComboBox fileName = form.Controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                    if (FileName != null && fileName != null)
+                    {
+                        // A save dialog: type the name and save.
+                        fileName.Text = FileName;
+                        form.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                        continue;
+                    }
                     // A message box takes its answer from the button clicked.
                     Button button = form.Controls.OfType<Button>().FirstOrDefault(b => b.Text == result.ToString());
                     if (button != null)
@@ -80,6 +88,9 @@ namespace MD_CD_PST_Rename.Tests
         }
 
         public List<string> Seen { get; private set; }
+
+        /// <summary>The name typed into a save dialog.</summary>
+        public string FileName { get; set; }
 
         private static IEnumerable<string> AllText(Control control)
         {
@@ -132,17 +143,40 @@ namespace MD_CD_PST_Rename.Tests
         {
             Get<Button>(form, button).PerformClick();
         }
+
+        public static PropertyInfo Setting(string name)
+        {
+            return typeof(FrmRename).Assembly.GetType("MD_CD_PST_Rename.AppConfigData").GetProperty(name, Any);
+        }
+
+        /// <summary>
+        /// The main window as Nethook.Run opens it, on the machine file of the given filter, with
+        /// the backup warning off.
+        /// </summary>
+        public static FrmRename Open(string filter = "*.MCAM-MMD")
+        {
+            Setting("DoNotShowAgain").SetValue(null, true);
+            Setting("LastFile").SetValue(null, string.Empty);
+            Setting("FileTypeFilter").SetValue(null, filter);
+            Setting("CopyInsteadOfRename").SetValue(null, false);
+            FrmRename form = new FrmRename();
+            Assert.True(form.InitializeStartup());
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
     }
 
     /// <summary>
-    /// A host shared folder (MCAM_SHARED_DIR) holding one machine X.MCAM-MMD whose control file
-    /// lists two mill posts and one lathe post, in the stand-in file layout.
+    /// A host shared folder (MCAM_SHARED_DIR) in the stand-in file layout: machines X.MCAM-MMD
+    /// (active post MILL1) and L.MCAM-LMD (active post LATHE1) share one control file that lists
+    /// two mill posts, a lathe post and a mill-turn post.
     /// </summary>
     public sealed class Sample : IDisposable
     {
         public const int SlotBytes = 520;
 
-        public Sample(string millTag = "CTRL_MILL|X")
+        public Sample(string controlName = "X")
         {
             Root = Path.Combine(Path.GetTempPath(), "mdcdpst-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(Root, "CNC_MACHINES", "CONTROL"));
@@ -150,11 +184,13 @@ namespace MD_CD_PST_Rename.Tests
             Environment.SetEnvironmentVariable("MCAM_SHARED_DIR", Root);
 
             WriteFile(Machine, "%MCAMDIR%/CNC_MACHINES/CONTROL/X.mcam-control", "%MCAMDIR%/POSTS/MILL1.pst");
-            WriteControl(Control, new[] { 0, 0, 2 }, new[] { "MILL1.pst", "MILL2.pst", "LATHE1.pst" });
-            File.WriteAllText(Post("MILL1.pst"), "[" + millTag + "]\n");
-            File.WriteAllText(Post("MILL2.pst"), "[" + millTag + "]\n");
-            File.WriteAllText(Post("LATHE1.pst"), "[CTRL_LATHE|X]\n");
-            File.WriteAllText(Post("MILL1.psb"), "psb\n");
+            WriteFile(Path.Combine(Machines, "L.MCAM-LMD"), "%MCAMDIR%/CNC_MACHINES/CONTROL/X.mcam-control", "%MCAMDIR%/POSTS/LATHE1.pst");
+            WriteControl(Control, new[] { 0, 0, 2, 4 }, new[] { "MILL1.pst", "MILL2.pst", "LATHE1.pst", "MT1.pst" });
+            File.WriteAllText(Post("MILL1.pst"), "[CTRL_MILL|" + controlName + "]\n");
+            File.WriteAllText(Post("MILL2.pst"), "[CTRL_MILL|" + controlName + "]\n");
+            File.WriteAllText(Post("LATHE1.pst"), "[CTRL_LATHE|" + controlName + "]\n");
+            File.WriteAllText(Post("MT1.pst"), "[CTRL_MT_MILL|" + controlName + "] [CTRL_MT_LATHE|" + controlName + "]\n");
+            File.WriteAllText(Post("MILL1.PSB"), "psb\n");
         }
 
         public string Root { get; private set; }
