@@ -59,8 +59,10 @@ namespace MD_CD_PST_Rename
         }
         
         /// <summary>
-        /// Extracts each entry to its stored path, overwriting existing files; true only if at
-        /// least one entry extracted and none failed.
+        /// Extracts each entry back to its original absolute path, overwriting existing files; true
+        /// only if at least one entry extracted and none failed. AddFile stores each file's path
+        /// below the root without the root itself, so the entries are extracted below the root of
+        /// the package's own path.
         /// </summary>
         public bool UnZipFiles(string zipFilename)
         {
@@ -74,7 +76,7 @@ namespace MD_CD_PST_Rename
                     foreach (var e in zip.Entries)
                     {
                         // Entries extracted before a failure stay on disk; there is no rollback.
-                        e.Extract(ExtractExistingFileAction.OverwriteSilently);
+                        e.Extract(Path.GetPathRoot(Path.GetFullPath(zipFilename)), ExtractExistingFileAction.OverwriteSilently);
                         val = true;
                     }
                 }
