@@ -107,7 +107,7 @@ namespace MD_CD_PST_Rename
 			
 			public void ClearMessageCounts()
 			{
-				foreach (var lvl in messagesLoggedCount.Keys) {
+				foreach (var lvl in messagesLoggedCount.Keys.ToList()) {
 					messagesLoggedCount[lvl] = 0;
 				}
 			}
