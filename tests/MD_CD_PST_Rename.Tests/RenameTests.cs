@@ -180,9 +180,11 @@ namespace MD_CD_PST_Rename.Tests
                 using (Dialogs dialogs = new Dialogs())
                 using (FrmRename form = Priv.Open())
                 {
+                    Assert.False(Priv.Get<Button>(form, "btnOK").Enabled);
                     Priv.Get<TextBox>(form, "textBoxMD").Text = "Y";
                     Priv.Click(form, "btnApply");
 
+                    Assert.True(Priv.Get<Button>(form, "btnOK").Enabled);
                     string renamed = Path.Combine(sample.Machines, "Y.MCAM-MMD");
                     Assert.False(File.Exists(sample.Machine));
                     Assert.True(File.Exists(renamed));
