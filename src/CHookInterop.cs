@@ -28,11 +28,11 @@ namespace MD_CD_PST_Rename
         public static extern int GetFileMajorVersion([MarshalAs(UnmanagedType.LPTStr), In] string strFilename);
 
         /// <summary>
-        /// The major and minor values are passed in by value, so the native side cannot hand
+        /// The major and minor values are passed by reference, so the native side hands the
         /// version numbers back through them.
         /// </summary>
         [DllImport(WorkerDll, CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool CheckFileIsValidMastercamMCX([MarshalAs(UnmanagedType.LPTStr), In] string filename, [Out] int major, [Out] int minor, StringBuilder err);
+        public static extern bool CheckFileIsValidMastercamMCX([MarshalAs(UnmanagedType.LPTStr), In] string filename, out int major, out int minor, StringBuilder err);
 
         /// <summary>
         /// The StringBuilder needs at least bufSize capacity before the call, or the native write

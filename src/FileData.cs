@@ -28,7 +28,7 @@ namespace MD_CD_PST_Rename
 
         public override string ToString()
         {
-            return string.Format("FileData: {0}\nOld-> {1}\nNew-> {2}", File, UpdatedFile);
+            return string.Format("FileData: {0}\nOld-> {1}\nNew-> {2}", FilePos, File, UpdatedFile);
         }
     }
 }

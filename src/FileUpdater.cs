@@ -95,8 +95,8 @@ namespace MD_CD_PST_Rename
         /// Fills dataLength bytes at filePosition with zeros, then writes newFilename as UTF-16LE
         /// with no terminator. A shorter name leaves zero padding, which ReadFileEntry treats as
         /// the end of the text. The name must fit in dataLength bytes at two per character (40
-        /// characters need 80 bytes), or it overwrites whatever follows the entry. Any exception is
-        /// shown and yields false.
+        /// characters need 80 bytes); a longer one yields false and leaves the file as it was, so
+        /// nothing that follows the entry is overwritten. Any exception is shown and yields false.
         /// </summary>
         public static bool WriteUpdatedFileEntry(string targetFile, string oldFilename, string newFilename,
                                            long filePosition, int dataLength)
@@ -105,6 +105,8 @@ namespace MD_CD_PST_Rename
             try
             {
                 System.Text.Encoding uniEncoding = System.Text.Encoding.Unicode;
+                if (uniEncoding.GetByteCount(newFilename) > dataLength)
+                    return false;
                 using (BinaryWriter writer = new BinaryWriter(File.Open(targetFile, FileMode.Open), uniEncoding))
                 {
                     // Clear the existing entry before writing the new one
@@ -286,9 +288,6 @@ namespace MD_CD_PST_Rename
                     return false;
                 }
 
-                if (!DeleteFile(newName))
-                    return false; // already has it's own error message
-
                 isReadOnly = IsFileReadOnly(newName);
                 if (isReadOnly)
                 {
@@ -298,6 +297,9 @@ namespace MD_CD_PST_Rename
                         return false;
                     }
                 }
+
+                if (!DeleteFile(newName))
+                    return false; // already has it's own error message
             }
 
             try

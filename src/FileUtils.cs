@@ -16,9 +16,10 @@ namespace MD_CD_PST_Rename
         /// <returns>true or false according to it's validity</returns>
         public bool IsValidVersion(string filename)
         {
-            // A failed read leaves its value at 0, so the comparison below treats it as version 0.
+            // A failed read leaves its value at 0 for the file and -1 for the installation, so
+            // two failed reads never compare equal.
             int fileMajor = 0;
-            int mcMajor = 0;
+            int mcMajor = -1;
 
             #region Read versions
             try

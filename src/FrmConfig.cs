@@ -26,9 +26,9 @@ namespace MD_CD_PST_Rename
         public FrmConfig(string currentpathMd)
         {
             InitializeComponent();
-            // Kept only when the path exists as a file. Otherwise it defaults to the shared
+            // Kept only when the path exists as a folder. Otherwise it defaults to the shared
             // directory, e.g. "<shared>\CNC_MACHINES".
-            if (File.Exists(currentpathMd))
+            if (Directory.Exists(currentpathMd))
             {
                 currentPathMd = currentpathMd;
             }
@@ -227,6 +227,7 @@ namespace MD_CD_PST_Rename
                 folder = folderBrowserDialog1.SelectedPath;
             }
 
+            folderBrowserDialog1.Dispose();
             return folder;
         }
 

@@ -250,9 +250,10 @@ namespace MD_CD_PST_Rename
                             string targetFolder = Path.GetDirectoryName(pfe.PostFileData.File);
                             if (!string.IsNullOrWhiteSpace(targetFolder) && !string.IsNullOrWhiteSpace(newFilename))
                             {
-                                newPath = Path.Combine(targetFolder, newFilename);
-                                // Removes characters not allowed in names or paths. Example:
-                                // NEW|MILL.pst becomes NEWMILL.pst.
+                                // The name loses the characters not allowed in file names before
+                                // it joins the folder, and FixUpFilenamePost cleans the path.
+                                // Example: NEW|MILL.pst becomes NEWMILL.pst.
+                                newPath = Path.Combine(targetFolder, string.Concat(newFilename.Split(Path.GetInvalidFileNameChars())));
                                 FixUpFilenamePost(ref newPath);
                             }
                         }
@@ -712,10 +713,11 @@ namespace MD_CD_PST_Rename
         /// </summary>
         private void MachDefRadioButtonFilterCheckedChanged(object sender, EventArgs e)
         {
-            Control c = sender as Control;
+            RadioButton c = sender as RadioButton;
             string newFileMask = string.Empty;
 
-            if (c != null)
+            // Only the button that becomes checked counts; the one it unchecks is passed over.
+            if (c != null && c.Checked)
             {
                 switch (c.Name)
                 {
@@ -742,7 +744,11 @@ namespace MD_CD_PST_Rename
                 if (newFileMask != FileTypeFilter && newFileMask != string.Empty)
                 {
                     if (btnApply.Enabled && !AskDiscardChanges())
+                    {
+                        // Kept edits keep the loaded filter: its button and type come back.
+                        SetMachineTypeFilterRadioButtons(fileFilterMask.IndexOf(FileTypeFilter));
                         return;
+                    }
 
                     FileTypeFilter = newFileMask;
                     LoadMachineDefinitionFileComboBox(currentFolderMd, string.Empty);
@@ -1180,10 +1186,9 @@ namespace MD_CD_PST_Rename
                     if (!renameResult)
                         result = false;
 
-                    // result is never reset to true. After the first failed rename, no related
-                    // files are renamed for that entry or any later one, while the main post
-                    // renames still go on.
-                    if (result)
+                    // Related files follow each post that was renamed, even after another post
+                    // failed.
+                    if (renameResult)
                     {
                         if (pfe.IsActivePost)
                         {
@@ -1594,8 +1599,8 @@ namespace MD_CD_PST_Rename
                 if (!string.IsNullOrEmpty(fn))
                 {
                     DotNetZipIt zip = new DotNetZipIt();
-                    ZipBackupFile = zip.CreateZipPackage(fn, packageItems);
-                    if (!string.IsNullOrEmpty(ZipBackupFile))
+                    string package = zip.CreateZipPackage(fn, packageItems);
+                    if (!string.IsNullOrEmpty(package))
                     {
                         // The folder is remembered only after the package was written.
                         AppConfigData.NewZipPackageFolder = Path.GetDirectoryName(fn);
@@ -1759,6 +1764,8 @@ namespace MD_CD_PST_Rename
                     DisplayMsg(msgTitle, msg, MessageBoxIcon.Error);
                     Logging.Write("\n" + msgTitle + " > " + msg);
 
+                    // The log of this failed Apply is shown, not the report of an earlier one.
+                    AnyDatesApplied = false;
                     ShowLog();
 
                     if (IsBackedUp && AskRevertFileUpdateErrors())
@@ -2303,7 +2310,7 @@ namespace MD_CD_PST_Rename
             if (result)
             {
                 errorProvider.SetError(tbx, string.Empty);
-                MachineDefinitionFileNameChanged = string.Compare(SafeTrim(tbx.Text), OriginalMachineDefinitionFileName, StringComparison.OrdinalIgnoreCase) != 0;
+                MachineDefinitionFileNameChanged = string.Compare(SafeTrim(tbx.Text), Path.GetFileNameWithoutExtension(OriginalMachineDefinitionFileName), StringComparison.OrdinalIgnoreCase) != 0;
                 if (MachineDefinitionFileNameChanged)
                 {
                     btnApply.Enabled = true;
@@ -2327,7 +2334,7 @@ namespace MD_CD_PST_Rename
             if (result)
             {
                 errorProvider.SetError(tbx, string.Empty);
-                ControlDefinitionFileNameChanged = string.Compare(SafeTrim(tbx.Text), OriginalControlFileName, StringComparison.OrdinalIgnoreCase) != 0;
+                ControlDefinitionFileNameChanged = string.Compare(SafeTrim(tbx.Text), Path.GetFileNameWithoutExtension(OriginalControlFileName), StringComparison.OrdinalIgnoreCase) != 0;
                 if (ControlDefinitionFileNameChanged)
                 {
                     btnApply.Enabled = true;

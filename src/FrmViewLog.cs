@@ -59,9 +59,10 @@ namespace MD_CD_PST_Rename
 				}
 				
 				if (File.Exists(theFile)) {
-					var sr = new StreamReader(theFile, Encoding.UTF8);
-					string text = sr.ReadToEnd();
-					sr.Close();
+					string text;
+					using (var sr = new StreamReader(theFile, Encoding.UTF8)) {
+						text = sr.ReadToEnd();
+					}
 					richTextBox.Text = text;
 				}
 				else {

@@ -31,7 +31,7 @@ namespace MD_CD_PST_Rename
                             if (manifestResourceStream != null)
                             {
                                 // Load it from our embedded resources into the app assembly
-                                using (Stream manifestStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(managed))
+                                using (Stream manifestStream = assemblyToLoadFrom.GetManifestResourceStream(managed))
                                 {
                                     if (manifestStream != null)
                                     {

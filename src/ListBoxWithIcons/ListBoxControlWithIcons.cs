@@ -27,6 +27,7 @@ namespace MD_CD_PST_Rename.ListBoxWithIcons
         public ListBoxControlWithIcons()
         {
             this.InitializeComponent();
+            this.SelectedIndex = -1;
 
             // Must run after InitializeComponent, which assigns the image list. Raising the fixed
             // row height to the icon height keeps OwnerDrawFixed rows from clipping the icons.
@@ -144,12 +145,13 @@ namespace MD_CD_PST_Rename.ListBoxWithIcons
         private void ClearDataSource()
         {
             this.listBox.DataSource = null;
+            this.SelectedIndex = -1;
         }
 
         private void ListBoxSelectedIndexChanged(object sender, EventArgs e)
         {
             // Deselection (-1) and reselecting the same row are ignored. SelectedIndex starts at
-            // 0, so selecting row 0 first raises no event.
+            // -1 and is reset when the list is cleared, so selecting row 0 first raises the event.
             if (this.listBox.SelectedIndex != -1 && this.listBox.SelectedIndex != this.SelectedIndex)
             {
                 this.SelectedIndex = this.listBox.SelectedIndex;

@@ -26,6 +26,7 @@ namespace MD_CD_PST_Rename.ListBoxWithIcons
                 e.DrawBackground();
                 Rectangle bounds = e.Bounds;
                 Size imageSize = this.ListBoxImageList.ImageSize;
+                SolidBrush brush = new SolidBrush(e.ForeColor);
                 try
                 {
                     // An item that is not a PostFileEntry fails the cast below. It is drawn by the
@@ -38,11 +39,11 @@ namespace MD_CD_PST_Rename.ListBoxWithIcons
                         this.ListBoxImageList.Draw(e.Graphics, bounds.Left, bounds.Top, li.ImageIndex);
                         // The text is shifted right by the icon width, so a 16-pixel icon moves
                         // the text 16 pixels.
-                        e.Graphics.DrawString(itemText, e.Font, new SolidBrush(e.ForeColor), bounds.Left + (float)imageSize.Width, bounds.Top);
+                        e.Graphics.DrawString(itemText, e.Font, brush, bounds.Left + (float)imageSize.Width, bounds.Top);
                     }
                     else
                     {
-                        e.Graphics.DrawString(itemText, e.Font, new SolidBrush(e.ForeColor), bounds.Left, bounds.Top);
+                        e.Graphics.DrawString(itemText, e.Font, brush, bounds.Left, bounds.Top);
                     }
 
 
@@ -52,10 +53,14 @@ namespace MD_CD_PST_Rename.ListBoxWithIcons
                     // Index is -1 when there is no item to draw, so Items[-1] threw above. The
                     // control's Text is drawn instead.
                     if (e.Index != -1)
-                        e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), bounds.Left, bounds.Top);
+                        e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font, brush, bounds.Left, bounds.Top);
                     else
-                        e.Graphics.DrawString(this.Text, e.Font, new SolidBrush(e.ForeColor), bounds.Left, bounds.Top);
+                        e.Graphics.DrawString(this.Text, e.Font, brush, bounds.Left, bounds.Top);
 
+                }
+                finally
+                {
+                    brush.Dispose();
                 }
             }
         }

@@ -110,6 +110,8 @@ namespace MD_CD_PST_Rename.Tests
                 {
                     TypeNewName(form, 0, "NEWMILL");
                     Assert.Equal("NEWMILL.pst", NewNames(form)[0]);
+                    // A character not allowed in file names is dropped from the new name.
+                    TypeNewName(form, 1, "NEW/MILL2");
                     Priv.Click(form, "btnApply");
 
                     Assert.False(File.Exists(sample.Post("MILL1.pst")));
@@ -117,7 +119,8 @@ namespace MD_CD_PST_Rename.Tests
                     Assert.True(File.Exists(sample.Post("NEWMILL.PSB")));
                     Assert.Equal("%MCAMDIR%/POSTS/NEWMILL.pst", Sample.Slot(sample.Control, FirstPostSlot));
                     Assert.Equal("%MCAMDIR%/POSTS/NEWMILL.pst", Sample.Slot(sample.Machine, MachineActivePostSlot));
-                    Assert.Equal(new[] { "NEWMILL.pst", "MILL2.pst" }, NewNames(form));
+                    Assert.True(File.Exists(sample.Post("NEWMILL2.pst")));
+                    Assert.Equal(new[] { "NEWMILL.pst", "NEWMILL2.pst" }, NewNames(form));
                 }
             });
         }

@@ -63,13 +63,18 @@ namespace MD_CD_PST_Rename.Tests
                     Assert.Equal(machine, File.ReadAllBytes(sample.Machine));
                     Assert.Equal(control, File.ReadAllBytes(sample.Control));
 
-                    // The same through Apply: the error, the log, the restore question.
+                    // The same through Apply, after one that succeeded: the error, the log of this
+                    // Apply, the restore question.
+                    Priv.Call(form, "LoadFileDataToForm", sample.Machine);
+                    Priv.Get<TextBox>(form, "textBoxMD").Text = "Y";
+                    Priv.Click(form, "btnApply");
+                    dialogs.Seen.Clear();
                     Priv.Get<TextBox>(form, "textBoxCD").Text = "NEWCTRL2";
                     Priv.Click(form, "btnApply");
-                    Assert.Contains(dialogs.Seen, text => text.StartsWith("View Log: ") && text.Contains("UPDATES:"));
+                    Assert.Contains(dialogs.Seen, text => text.StartsWith("View Log: ") && text.Contains("NEWCTRL2") && text.Contains("potential problems"));
                     Assert.Contains(dialogs.Seen, text => text.Contains("Would you like to restore them?"));
-                    Assert.Equal(2, dialogs.Seen.Count(text => !text.StartsWith("View Log: ") && text.Contains("The original files have been restored.")));
-                    Assert.Equal(machine, File.ReadAllBytes(sample.Machine));
+                    Assert.Single(dialogs.Seen, text => !text.StartsWith("View Log: ") && text.Contains("The original files have been restored."));
+                    Assert.Equal(machine, File.ReadAllBytes(Path.Combine(sample.Machines, "Y.MCAM-MMD")));
                     Assert.Equal(control, File.ReadAllBytes(sample.Control));
                 }
             });
@@ -85,6 +90,7 @@ namespace MD_CD_PST_Rename.Tests
                 using (FrmRename form = Priv.Open())
                 {
                     Priv.Setting("CopyInsteadOfRename").SetValue(null, true);
+                    Priv.Call(form, "LoadFileDataToForm", sample.Machine);
                     Priv.Get<TextBox>(form, "textBoxMD").Text = "Y";
                     Priv.Click(form, "btnApply");
                     Assert.True(File.Exists(sample.Machine));

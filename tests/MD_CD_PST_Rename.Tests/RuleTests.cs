@@ -26,6 +26,12 @@ namespace MD_CD_PST_Rename.Tests
                 Assert.True(FileUpdater.UpdateFileEntry(sample.Machine, control));
                 Assert.Equal("%MCAMDIR%/CNC_MACHINES/CONTROL/NEW.mcam-control", Sample.Slot(sample.Machine, 8));
                 Assert.Equal("%MCAMDIR%/POSTS/MILL1.pst", Sample.Slot(sample.Machine, 528));
+
+                // A name longer than the slot is refused, and the slot after it is kept.
+                before = File.ReadAllBytes(sample.Machine);
+                FileData tooLong = new FileData { FilePos = 8, EntryLength = Sample.SlotBytes, File = renamed, UpdatedFile = Path.Combine(sample.Machines, new string('N', 260)) };
+                Assert.False(FileUpdater.UpdateFileEntry(sample.Machine, tooLong));
+                Assert.Equal(before, File.ReadAllBytes(sample.Machine));
             }
         }
 

@@ -1,4 +1,8 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using System.Windows.Forms;
 using Mastercam.App.Types;
 using Xunit;
@@ -20,6 +24,27 @@ namespace MD_CD_PST_Rename.Tests
                     Assert.Contains("requires", dialogs.Seen.Single());
                 }
             });
+        }
+
+        [Fact]
+        public void AnEmbeddedAssemblyIsLoadedFromTheAssemblyThatHoldsIt()
+        {
+            // An assembly "Inner" embedded as "Outer.Inner.dll" in an assembly "Outer", both saved in a folder of their own.
+            string folder = Path.Combine(Path.GetTempPath(), "embedded-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string inner = "Inner" + Guid.NewGuid().ToString("N");
+            AssemblyBuilder innerBuilder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName(inner), AssemblyBuilderAccess.Save, folder);
+            innerBuilder.DefineDynamicModule(inner, inner + ".dll");
+            innerBuilder.Save(inner + ".dll");
+            AssemblyBuilder outerBuilder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Outer"), AssemblyBuilderAccess.Save, folder);
+            outerBuilder.DefineDynamicModule("Outer", "Outer.dll")
+                        .DefineManifestResource("Outer." + inner + ".dll", new MemoryStream(File.ReadAllBytes(Path.Combine(folder, inner + ".dll"))), ResourceAttributes.Public);
+            outerBuilder.Save("Outer.dll");
+            File.Delete(Path.Combine(folder, inner + ".dll"));
+
+            ResolveReferencedAssemblies.EnableDynamicLoadingOfDll(Assembly.LoadFile(Path.Combine(folder, "Outer.dll")), "Outer");
+            Assert.Equal(inner, Assembly.Load(inner).GetName().Name);
+            Directory.Delete(folder, true);
         }
 
         [Fact]

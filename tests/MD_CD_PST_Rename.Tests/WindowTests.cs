@@ -50,9 +50,10 @@ namespace MD_CD_PST_Rename.Tests
             });
         }
 
-        private static FrmConfig OpenSettings(Sample sample)
+        /// <summary>The settings dialog as the main window opens it, on its machine folder.</summary>
+        private static FrmConfig OpenSettings(string machineFolder)
         {
-            FrmConfig settings = new FrmConfig(sample.Machine);
+            FrmConfig settings = new FrmConfig(machineFolder);
             settings.Show();
             return settings;
         }
@@ -73,12 +74,17 @@ namespace MD_CD_PST_Rename.Tests
                 Priv.Setting("ZipBackupFolder").SetValue(null, sample.Root);
                 string posts = Path.Combine(sample.Root, "POSTS");
 
-                FrmConfig settings = OpenSettings(sample);
+                FrmConfig settings = OpenSettings(sample.Machines);
                 TypeFolder(settings, sample.Machines);
                 Priv.Click(settings, "btnCancel");
                 Assert.Equal(sample.Root, Priv.Setting("ZipBackupFolder").GetValue(null));
 
-                settings = OpenSettings(sample);
+                // A blank new-zip folder falls back to the machine folder the main window gave.
+                settings = OpenSettings(posts);
+                TextBox newZip = Priv.Get<TextBox>(settings, "txbNewFilesZipFolder");
+                newZip.Text = " ";
+                Priv.Call(settings, "TxbNewFilesZipFolderLeave", newZip, EventArgs.Empty);
+                Assert.Equal(posts, newZip.Text);
                 TypeFolder(settings, Path.Combine(sample.Root, "MISSING"));
                 Assert.False(Priv.Get<Button>(settings, "btnOK").Enabled);
                 TypeFolder(settings, posts);
@@ -123,7 +129,7 @@ namespace MD_CD_PST_Rename.Tests
             {
                 using (new Dialogs())
                 using (FrmRename form = Priv.Open())
-                using (FrmConfig settings = OpenSettings(sample))
+                using (FrmConfig settings = OpenSettings(sample.Machines))
                 {
                     string help = Path.Combine(sample.Root, "HELP", "McCHooks.CHM");
                     string printed = HostOutput(Path.Combine(sample.Root, "help.txt"), () =>
