@@ -96,7 +96,7 @@ namespace MD_CD_PST_Rename
             }
         }
 
-        private bool AnyDatesApplied { get; set; }
+        private bool AnyUpdatesApplied { get; set; }
         private string ZipBackupFile { get; set; }
         private bool IsBackedUp { get { return !string.IsNullOrEmpty(ZipBackupFile); } }
 
@@ -223,25 +223,25 @@ namespace MD_CD_PST_Rename
                 {
                     newFilename += Path.GetExtension(pfe.PostFileData.File);
 
-                    bool psCancel;
-                    // psCancel true means the edit is kept. For an entry already renamed, typing
-                    // the original name is kept as a revert, which leaves UpdatedFile empty;
-                    // typing its current new name again is not kept. For an entry not yet renamed,
-                    // only a name other than the original is kept.
+                    bool keepEdit;
+                    // For an entry already renamed, typing the original name is kept as a revert,
+                    // which leaves UpdatedFile empty; typing its current new name again is not
+                    // kept. For an entry not yet renamed, only a name other than the original is
+                    // kept.
                     if (pfe.IsNewPath)
                     {
                         if (pfe.IsSameAsOriginalName(newFilename))
                         {
-                            psCancel = true;
+                            keepEdit = true;
                             e.NewText = string.Empty;
                         }
                         else
-                            psCancel = !pfe.IsSameAsUpdatedName(newFilename);
+                            keepEdit = !pfe.IsSameAsUpdatedName(newFilename);
                     }
                     else
-                        psCancel = !pfe.IsSameAsOriginalName(newFilename);
+                        keepEdit = !pfe.IsSameAsOriginalName(newFilename);
 
-                    if (psCancel)
+                    if (keepEdit)
                     {
                         string newPath = string.Empty;
 
@@ -311,10 +311,10 @@ namespace MD_CD_PST_Rename
         /// <summary>
         /// The icon shows whether the post file exists on disk and whether it is the active post.
         /// </summary>
-        private int GetImageIndex(string pst, bool activePpstProcessor)
+        private int GetImageIndex(string pst, bool activePostProcessor)
         {
             int imageIndex;
-            if (activePpstProcessor)
+            if (activePostProcessor)
                 imageIndex = File.Exists(pst) ? (int)ImageIndexes.CheckYesActive : (int)ImageIndexes.CheckNoActive;
             else
                 imageIndex = File.Exists(pst) ? (int) ImageIndexes.CheckYes : (int) ImageIndexes.CheckNo;
@@ -338,16 +338,16 @@ namespace MD_CD_PST_Rename
 
                 foreach (ControlDefinition cd in machineCdPstFileData.MachCtrlDataPackage.CDs)
                 {
-                    // When type 2 is selected, control definitions of type 4 are listed as well.
-                    if (SelectedControlDefintionType == cd.CtrlType.Value || (SelectedControlDefintionType == 2 && cd.CtrlType.Value == 4))
+                    // When lathe is selected, mill-turn control definitions are listed as well.
+                    if (SelectedControlDefintionType == cd.CtrlType.Value || (SelectedControlDefintionType == CtrlDef.CTRLLATHE && cd.CtrlType.Value == CtrlDef.CTRLMILLTURN))
                     {
                         string pstPath = cd.Pst.File;
 
                         // The active post is matched by full path, ignoring case.
-                        bool activePpstProcessor = string.Compare(activePostName, pstPath, StringComparison.OrdinalIgnoreCase) == 0;
-                        int imageIndex = GetImageIndex(pstPath, activePpstProcessor);
+                        bool activePostProcessor = string.Compare(activePostName, pstPath, StringComparison.OrdinalIgnoreCase) == 0;
+                        int imageIndex = GetImageIndex(pstPath, activePostProcessor);
 
-                        PostFileEntry pfe = new PostFileEntry(cd.Pst, cd.CtrlType.Value, imageIndex, activePpstProcessor);
+                        PostFileEntry pfe = new PostFileEntry(cd.Pst, cd.CtrlType.Value, imageIndex, activePostProcessor);
                         postFileEntryList.Add(pfe);
                     }
                 }
@@ -608,7 +608,7 @@ namespace MD_CD_PST_Rename
 
             // After a successful Apply the report replaces the log: C:\TEMP\X.LOG is shown as
             // C:\TEMP\X.REPORT. Nothing is shown when the chosen file does not exist.
-            if (AnyDatesApplied)
+            if (AnyUpdatesApplied)
             {
                 string path = Path.GetDirectoryName(LogFilename);
                 string name = Path.GetFileNameWithoutExtension(LogFilename);
@@ -806,7 +806,7 @@ namespace MD_CD_PST_Rename
 
             var directory = Path.GetDirectoryName(filename);
             string name = Path.GetFileName(filename);
-            if (string.IsNullOrWhiteSpace(name) || string.IsNullOrWhiteSpace(name))
+            if (string.IsNullOrWhiteSpace(name))
                 return;
 
             // Check for invalid file name characters
@@ -867,7 +867,7 @@ namespace MD_CD_PST_Rename
             //
             var directory = Path.GetDirectoryName(filename);
             string name = Path.GetFileName(filename);
-            if (string.IsNullOrWhiteSpace(name) || string.IsNullOrWhiteSpace(name))
+            if (string.IsNullOrWhiteSpace(name))
                 return;
             
             // Check for invalid file name characters
@@ -1754,7 +1754,7 @@ namespace MD_CD_PST_Rename
                 if (result)
                 {
                     // From now on ShowLog displays the report file instead of the running log.
-                    AnyDatesApplied = true;
+                    AnyUpdatesApplied = true;
                     btnOK.Enabled = true; // Once we have done an update, you should be able to press OK to exit, if nothing else is wanted.
                 }
                 else
@@ -1765,7 +1765,7 @@ namespace MD_CD_PST_Rename
                     Logging.Write("\n" + msgTitle + " > " + msg);
 
                     // The log of this failed Apply is shown, not the report of an earlier one.
-                    AnyDatesApplied = false;
+                    AnyUpdatesApplied = false;
                     ShowLog();
 
                     if (IsBackedUp && AskRevertFileUpdateErrors())
@@ -1938,7 +1938,7 @@ namespace MD_CD_PST_Rename
                 if (!string.IsNullOrEmpty(filename) && File.Exists(Path.Combine(folder, filename)))
                 {
                     // Try to select what was being worked with
-                    for (int i = 0; i < fileList.Count(); i++ )
+                    for (int i = 0; i < fileList.Count; i++ )
                     {
                         if (string.Compare(fileList[i].FileName, filename, StringComparison.OrdinalIgnoreCase) == 0)
                         {
