@@ -131,11 +131,9 @@ namespace MD_CD_PST_Rename
             var folder = Path.GetDirectoryName(outFileName);
             if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
             {
-                string tFolder = Path.GetTempPath();
-                
                 outFileName = Path.GetFileName(filename);
 
-                outFileName = Path.Combine(tFolder, string.IsNullOrWhiteSpace(outFileName) ? "MD_CD_PST_ZIP" : outFileName);
+                outFileName = Path.Combine(Path.GetTempPath(), string.IsNullOrWhiteSpace(outFileName) ? "MD_CD_PST_ZIP" : outFileName);
             }
 
             // The extension check ignores case, so ".ZIP" is kept and ".zip" is not added a second

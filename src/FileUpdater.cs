@@ -152,8 +152,7 @@ namespace MD_CD_PST_Rename
                 System.Text.Encoding uniEncoding = System.Text.Encoding.Unicode;
                 using (BinaryReader reader = new BinaryReader(File.Open(targetFile, FileMode.Open)))
                 {
-                    long filep = data.FilePos;
-                    reader.BaseStream.Seek(filep, SeekOrigin.Begin);
+                    reader.BaseStream.Seek(data.FilePos, SeekOrigin.Begin);
                     // ReadBytes returns fewer bytes at end of file instead of throwing.
                     byte[] result = reader.ReadBytes(data.EntryLength );
                     filename = uniEncoding.GetString(result);
@@ -192,7 +191,7 @@ namespace MD_CD_PST_Rename
             bool isReadOnly = false;
             try
             {
-                FileInfo fileInfo = new FileInfo(filename); ;
+                FileInfo fileInfo = new FileInfo(filename);
                 fileInfo.Refresh();
                 if (fileInfo.Exists)
                 {

@@ -279,8 +279,6 @@ namespace MD_CD_PST_Rename
 				case LogEntryType.Information:
 					count = log.MessagesCountInformation;
 					break;
-				case LogEntryType.Fatal | LogEntryType.Error:
-					break;
 			}
 			return count;
 		}
@@ -570,8 +568,6 @@ namespace MD_CD_PST_Rename
 						case LogEntryType.Information:
 							logType = LogEntryTypeNames[entryType];
 							log.IncrementMessageCount(entryType);
-							break;
-						case LogEntryType.Fatal | LogEntryType.Error:
 							break;
 					}
 					

@@ -48,9 +48,6 @@ namespace MD_CD_PST_Rename
             // through the AppTempFolder setter.
             appTempFolder = Path.GetTempPath();
             
-            // Get the default Windows Temp Directory
-            appTempFolder = Path.GetTempPath();
-            
         }
 
 		#region PROGRAM PROPERTIES

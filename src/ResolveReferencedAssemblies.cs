@@ -31,15 +31,9 @@ namespace MD_CD_PST_Rename
                             if (manifestResourceStream != null)
                             {
                                 // Load it from our embedded resources into the app assembly
-                                using (Stream manifestStream = assemblyToLoadFrom.GetManifestResourceStream(managed))
-                                {
-                                    if (manifestStream != null)
-                                    {
-                                        var buffer = new byte[manifestStream.Length];
-                                        manifestStream.Read(buffer, 0, buffer.Length);
-                                        return Assembly.Load(buffer);
-                                    }
-                                }
+                                var buffer = new byte[manifestResourceStream.Length];
+                                manifestResourceStream.Read(buffer, 0, buffer.Length);
+                                return Assembly.Load(buffer);
                             }
                         }
                     }

@@ -39,7 +39,7 @@ namespace MD_CD_PST_Rename.ListBoxWithIcons
                         this.ListBoxImageList.Draw(e.Graphics, bounds.Left, bounds.Top, li.ImageIndex);
                         // The text is shifted right by the icon width, so a 16-pixel icon moves
                         // the text 16 pixels.
-                        e.Graphics.DrawString(itemText, e.Font, brush, bounds.Left + (float)imageSize.Width, bounds.Top);
+                        e.Graphics.DrawString(itemText, e.Font, brush, bounds.Left + imageSize.Width, bounds.Top);
                     }
                     else
                     {
