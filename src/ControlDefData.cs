@@ -8,12 +8,12 @@ namespace MD_CD_PST_Rename
     {
         #region Formatted Constants
 
-        private const string StrTypeName0 = "MILL";  //CtrlDef.CTRLMILL         = 0
-        private const string StrTypeName1 = "ROUTER";  //CtrlDef.CTRLMILLROUTER   = 1
-        private const string StrTypeName2 = "LATHE";  //CtrlDef.CTRLLATHE        = 2
-        private const string StrTypeName3 = "WIRE";  //CtrlDef.CTRLWIRE         = 3
-        private const string StrTypeName4 = "MILL-TURN";  //CtrlDef.CTRLMILLTURN     = 4
-        private const string StrTypeName5 = "?UNKNOWN?"; // undefined
+        private const string StrTypeNameMill = "MILL";
+        private const string StrTypeNameRouter = "ROUTER";
+        private const string StrTypeNameLathe = "LATHE";
+        private const string StrTypeNameWire = "WIRE";
+        private const string StrTypeNameMillTurn = "MILL-TURN";
+        private const string StrTypeNameUnknown = "?UNKNOWN?";
         #endregion Formatted Constants
 
         public CcDef()
@@ -37,27 +37,27 @@ namespace MD_CD_PST_Rename
                 switch (this.CdType)
                 {
                     case CtrlDef.CTRLMILL:
-                        val = StrTypeName0;
+                        val = StrTypeNameMill;
                         break;
 
                     case CtrlDef.CTRLMILLROUTER:
-                        val = StrTypeName1;
+                        val = StrTypeNameRouter;
                         break;
 
                     case CtrlDef.CTRLLATHE:
-                        val = StrTypeName2;
+                        val = StrTypeNameLathe;
                         break;
 
                     case CtrlDef.CTRLWIRE:
-                        val = StrTypeName3;
+                        val = StrTypeNameWire;
                         break;
 
                     case CtrlDef.CTRLMILLTURN:
-                        val = StrTypeName4;
+                        val = StrTypeNameMillTurn;
                         break;
 
                     default:
-                        val = StrTypeName5;
+                        val = StrTypeNameUnknown;
                         break;
                 }
                 return val;
@@ -70,7 +70,7 @@ namespace MD_CD_PST_Rename
 
         //Post Name for output
         [XmlElement(ElementName = "PostProcessor")]
-        public string PsTname { get; set; }
+        public string PstName { get; set; }
 
         //Full path to CTL Control Def
         [XmlElement(ElementName = "ControlFile")]

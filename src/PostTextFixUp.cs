@@ -47,11 +47,11 @@ namespace MD_CD_PST_Rename
 			StringBuilder target = new StringBuilder(filename, 260);
 			// Both sides are upper-cased as "TYPE|TEXT": type "CTRL_MILL" with match "old" gives
 			// "CTRL_MILL|OLD". The replacement keeps the same type.
-			StringBuilder mtch = new StringBuilder(matchType.ToUpper() + "|" + matchText.ToUpper(), 260);
-			StringBuilder swap = new StringBuilder(matchType.ToUpper() + "|" + replaceText.ToUpper(), 260);
+			StringBuilder matchTag = new StringBuilder(matchType.ToUpper() + "|" + matchText.ToUpper(), 260);
+			StringBuilder replaceTag = new StringBuilder(matchType.ToUpper() + "|" + replaceText.ToUpper(), 260);
 			// A false result is logged as an error and gives 0; nothing here checks the file's
 			// contents afterwards.
-			if (!CHookInterop.RenameControlTagForMDCDPSTRename(target, mtch, swap)) {
+			if (!CHookInterop.RenameControlTagForMDCDPSTRename(target, matchTag, replaceTag)) {
 				Logging.Write(string.Format("{0} - {1}\n> {2}", Properties.Resources.IdsErrError, Properties.Resources.IdsUpdatePostText, filename));
 				return 0;
 			}
