@@ -60,7 +60,7 @@ namespace MD_CD_PST_Rename
             errorForeColor = Color.Red;
 
             if (listBoxOldPostNames != null)
-                listBoxOldPostNames.RegisterCallback(EditPostNameListBoxSelectedIndexChanged);
+                listBoxOldPostNames.RegisterCallback(PostOldNameListBoxSelectedIndexChanged);
             // An empty context menu replaces the default edit menu. Together with the key handlers
             // that swallow every key, this keeps textBoxCDfilename read-only for the user.
             this.textBoxCDfilename.ContextMenu = new ContextMenu();
@@ -272,7 +272,7 @@ namespace MD_CD_PST_Rename
         /// <summary>
         /// Keeps the selection in the new-name list in step with the old-name list.
         /// </summary>
-        private void EditPostNameListBoxSelectedIndexChanged(ListBox.SelectedObjectCollection selectedItems, int selectedIndex)
+        private void PostOldNameListBoxSelectedIndexChanged(ListBox.SelectedObjectCollection selectedItems, int selectedIndex)
         {
             for (int i = 0; i < selectedItems.Count; i++)
             {
@@ -402,7 +402,7 @@ namespace MD_CD_PST_Rename
             this.toolTip.SetToolTip(btnCreateZip, Resources.IdsTtCreateZipfile);
         }
 
-        private void RenameFromLoad(object sender, EventArgs e)
+        private void RenameFormLoad(object sender, EventArgs e)
         {
             LoadFormStrings();
             LoadStringsToolTips();
@@ -2769,7 +2769,7 @@ namespace MD_CD_PST_Rename
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.RenameFormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.RenameFormClosed);
-            this.Load += new System.EventHandler(this.RenameFromLoad);
+            this.Load += new System.EventHandler(this.RenameFormLoad);
             this.Shown += new System.EventHandler(this.RenameFormShown);
             this.splitContainer1.Panel1.ResumeLayout(false);
             this.splitContainer1.Panel1.PerformLayout();
